@@ -5,6 +5,7 @@ public class MusicManager : MonoBehaviour
 	public  static bool isDead = false;
 	public AudioClip motoRun,death;
 	void Start () {
+		isDead = false;
 
 		// The "haveSound" preference is 0 when sound is on, so an unset preference means sound on.
 		if(PlayerPrefs.GetInt("haveSound",0) == 0) {
@@ -40,8 +41,8 @@ public class MusicManager : MonoBehaviour
 			return;
 		}
 		if (Application.loadedLevelName == "PlayScene") {
-			// isDead is static and is only ever set true here, so it survives a scene reload and
-			// the loop below stays off after a retry.
+			// isDead is set by a crash and cleared when a scene's MusicManager starts, so the loop
+			// below runs again after a retry.
 			if(isDead) {
 				return;
 			}
