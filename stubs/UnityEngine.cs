@@ -147,7 +147,8 @@ namespace UnityEngine {
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit ();
 			float[] o = { origin.x, origin.y, origin.z };
-			float[] d = { direction.x / direction.magnitude, direction.y / direction.magnitude, direction.z / direction.magnitude };
+			float length = direction.magnitude;
+			float[] d = { direction.x / length, direction.y / length, direction.z / length };
 			foreach (GameObject g in Engine.objects) {
 				BoxCollider box = g.GetComponent<BoxCollider> ();
 				if (box == null || !g.activeInHierarchy) continue;

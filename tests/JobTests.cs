@@ -241,7 +241,7 @@ public class JobTests {
 		UI.btnReset ();
 		Assert.Equal (6, Time.timeScale);
 		Assert.Equal ("PlayScene", Application.loadedLevelName);
-		Assert.True (Player.position.z == 0);
+		Assert.Equal (0, Player.position.z);
 		Time.timeScale = 1;
 		UI.btnMenu ();
 		Frames (1);
