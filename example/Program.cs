@@ -94,7 +94,7 @@ public static class Program {
 		Console.WriteLine ("frame " + frame + ": TutEnd shows, time scale " + Time.timeScale + "; StartFromTutorial pressed");
 		ui.StartFromTutorial ();
 		Ride (1, 0, () => GameManager.coins > 0);
-		Console.WriteLine ("frame " + frame + ": near miss, coins " + GameObject.Find ("Point").transform.FindChild ("Text").GetComponent<Text> ().text);
+		Console.WriteLine ("frame " + frame + ": near miss, coins " + Shown ("Point"));
 		RideToGameOver ();
 
 		Console.WriteLine ("Retry pressed: a second ride, touch held, into the same barrier");
@@ -106,10 +106,15 @@ public static class Program {
 		Ride (1, 0, () => MusicManager.isDead);
 		Console.WriteLine ("frame " + frame + ": crash at z " + GameObject.Find ("Player").transform.position.z.ToString ("F1"));
 		Ride (0, 0, () => GameObject.Find ("GameOver") != null);
-		Text[] board = { GameObject.Find ("txtScores").GetComponent<Text> (), GameObject.Find ("txtHighScores").GetComponent<Text> () };
-		Console.WriteLine ("frame " + frame + ": game over: score " + board[0].text + ", high score " + board[1].text + ", saved coins " + PlayerPrefs.GetInt ("coins", 0));
+		Console.WriteLine ("frame " + frame + ": game over: score " + GameObject.Find ("txtScores").GetComponent<Text> ().text
+			+ ", high score " + GameObject.Find ("txtHighScores").GetComponent<Text> ().text + ", saved coins " + PlayerPrefs.GetInt ("coins", 0));
 		AdmobService ads = GameObject.Find ("GameServices").GetComponent<AdmobService> ();
 		Ride (0, 0, () => ads.interstitialsAsked > 0);
+	}
+
+	// The text of a HUD counter's "Text" child.
+	static string Shown (string name) {
+		return GameObject.Find (name).transform.FindChild ("Text").GetComponent<Text> ().text;
 	}
 
 	// Runs frames with the given touch count and tilt until done() holds after one, printing the HUD every 100 frames.
@@ -124,8 +129,8 @@ public static class Program {
 				AudioSource engine = Camera.main.GetComponent<AudioSource> ();
 				Console.WriteLine ("frame " + frame + ": bike x " + bike.x.ToString ("F1") + " z " + bike.z.ToString ("F1")
 					+ ", speedometer " + GameObject.Find ("SpeedCount").GetComponent<Text> ().text
-					+ ", score " + GameObject.Find ("Scores").transform.FindChild ("Text").GetComponent<Text> ().text
-					+ ", coins " + GameObject.Find ("Point").transform.FindChild ("Text").GetComponent<Text> ().text
+					+ ", score " + Shown ("Scores")
+					+ ", coins " + Shown ("Point")
 					+ ", clip " + engine.clip.name + " at " + engine.time.ToString ("F2") + " s");
 			}
 		} while (!done ());
