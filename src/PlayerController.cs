@@ -109,6 +109,10 @@ public class PlayerController : MonoBehaviour {
 		didStop = true;
 	}
 	void Death() {
+		// The front and a side ray can both hit in one frame; the ride ends only once.
+		if(isDeath) {
+			return;
+		}
 		MusicManager.isDead = true;
 		transform.FindChild("EffectSpeed").gameObject.SetActive(false);
 		// deathSound also sets the static isDead flag.

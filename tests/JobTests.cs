@@ -41,8 +41,8 @@ public class JobTests {
 	static AudioSource Sound { get { return Camera.main.GetComponent<AudioSource> (); } }
 
 	// Rides the bike into the barrier across its lane.
-	static void Crash () {
-		Player.position = new Vector3 (0, 0, 3960);
+	static void Crash (float z = 3960) {
+		Player.position = new Vector3 (0, 0, z);
 		Assert.True (FramesUntil (() => MusicManager.isDead, 100));
 	}
 
@@ -160,7 +160,9 @@ public class JobTests {
 		PlayerPrefs.SetInt ("HighScores", 0);
 		GameManager.coins = 30;
 		int savedCoins = DataManager.coins;
-		Crash ();
+		// A car beside the barrier: the front and the side ray hit in the same frame, and the ride ends once.
+		GameObject.Find ("Car").transform.position = new Vector3 (4, 0, 3990);
+		Crash (3990);
 		Assert.Equal ("death", Sound.clip.name);
 		Assert.False (Sound.loop);
 		Assert.False (Camera.main.GetComponent<CameraFollow> ().enabled);
