@@ -128,8 +128,7 @@ public class UIManager : MonoBehaviour {
 		// +90.
 		objPointer.transform.localEulerAngles = new Vector3 (0,0,-((objSpeedClock.transform.GetComponent<Image> ().fillAmount-0.5f)*180));
 
-		// Example: fill 0.7 gives 70*? no clamp, so "60" shows; above fill 0.9 it reads "110", and
-		// below 0.4 it reads "40".
+		// Example: fill 0.7 reads "60"; above fill 0.9 it reads "110", and below 0.4 it reads "40".
 		if (objSpeedClock.transform.GetComponent<Image> ().fillAmount * 100 + 10 > 100) {
 			objSpeedCount.transform.GetComponent<Text> ().text = "110";
 		} else if (objSpeedClock.transform.GetComponent<Image> ().fillAmount * 100 + 10 < 50) {
