@@ -8,7 +8,7 @@ public class PlayerMove : MonoBehaviour {
 	public float speedWheel = 100f;
 	float startSpeed;
 	private float maxSpeed = 180f;
-	int oldScore = 0;
+	int oldScoreLevel = 0;
 	void Start () {
 		startSpeed = speed;
 	}
@@ -61,10 +61,10 @@ public class PlayerMove : MonoBehaviour {
 		int currScore = GameObject.Find ("Manager").transform.GetComponent<UIManager> ().getScore ();
 		// Each 2000 points adds a step; the increase is the whole level times 3 and adds up.
 		// Example: at 4000, both speed and maxSpeed gain 6.
-		if(oldScore != (currScore/2000)) {
+		if(oldScoreLevel != (currScore/2000)) {
 			speed = speed + (currScore/2000)*3;
 			maxSpeed = maxSpeed + (currScore/2000)*3;
-			oldScore = currScore/2000;
+			oldScoreLevel = currScore/2000;
 
 		}
 	}
