@@ -47,7 +47,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J1_TouchSpeedsUpReleaseSlowsDownAndTiltSteers () {
+	public void TouchSpeedsUpReleaseSlowsDownAndTiltSteers () {
 		Load ();
 		PlayerMove move = Get<PlayerMove> ("Player");
 		Input.touchCount = 1;
@@ -69,7 +69,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J2_EachTwoThousandPointsRaiseTheSpeed () {
+	public void EachTwoThousandPointsRaiseTheSpeed () {
 		Load ();
 		PlayerMove move = Get<PlayerMove> ("Player");
 		Assert.True (FramesUntil (() => UI.getScore () >= 2000));
@@ -80,7 +80,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J3_HudShowsTheSpeedBandNeedleAndScore () {
+	public void HudShowsTheSpeedBandNeedleAndScore () {
 		Load ();
 		Input.touchCount = 1;
 		Frames (170);
@@ -95,7 +95,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J4_FirstRunTutorialPausesUntilStartedAndShowsOnlyOnce () {
+	public void FirstRunTutorialPausesUntilStartedAndShowsOnlyOnce () {
 		Load (tutorialSeen: 0, timeScale: 1);
 		Assert.NotNull (GameObject.Find ("Tut1"));
 		Input.touchCount = 1;
@@ -122,7 +122,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J5_NearMissPaysOnceAndShowsItsEffect () {
+	public void NearMissPaysOnceAndShowsItsEffect () {
 		Load ();
 		Player.position = new Vector3 (0, 0, 3760);
 		Assert.True (FramesUntil (() => GameManager.coins > 0, 100));
@@ -155,7 +155,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J6_CrashEndsTheRideAndGameOverSavesScoreAndCoinsThenAsksForAnAd () {
+	public void CrashEndsTheRideAndGameOverSavesScoreAndCoinsThenAsksForAnAd () {
 		Load ();
 		PlayerPrefs.SetInt ("HighScores", 0);
 		GameManager.coins = 30;
@@ -205,7 +205,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J7_PauseStopsTimeAndEngineSoundUntilResumed () {
+	public void PauseStopsTimeAndEngineSoundUntilResumed () {
 		Load ();
 		UI.btnPause ();
 		float z = Player.position.z, time = Sound.time;
@@ -226,7 +226,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J8_RetryAndResetReloadTheRideAndMenuLoadsTheMenu () {
+	public void RetryAndResetReloadTheRideAndMenuLoadsTheMenu () {
 		Load ();
 		Crash ();
 		GameManager.coins = 30;
@@ -253,7 +253,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J9_ChangeCameraFlipsBetweenTheViews () {
+	public void ChangeCameraFlipsBetweenTheViews () {
 		Load ();
 		CameraFollow follow = Camera.main.GetComponent<CameraFollow> ();
 		UI.changeCamera ();
@@ -265,7 +265,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J10_MenuMusicFollowsTheSettingAndTheEngineClipLoops () {
+	public void MenuMusicFollowsTheSettingAndTheEngineClipLoops () {
 		Load ("MainMenu");
 		AudioSource music = Sound;
 		Assert.True (music.isPlaying);
